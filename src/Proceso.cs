@@ -203,7 +203,7 @@ namespace PublicaPDF
             if (idFuncAnt != "")
             {
                 pagFin = cantPaginas;
-                archGrab = dirGrab + "\\" + idFuncAnt + ".pdf";
+                archGrab = dirGrab + "\\" + idFuncAnt.Replace("\r\n", "").Replace("\n", "").Replace("\r", "") + ".pdf";
                 Error = Apdf.extraerPagina(archGrab, pagInic, pagFin);
                 if (Error.codigo != 0)
                 {
@@ -585,7 +585,7 @@ namespace PublicaPDF
             Varios.EjecutaProcesoModal(exePath, '\"' + ruta + '\"');
             Directory.Delete(carpetaPDFs, true);
             File.Delete(ruta);
-            Varios.EjecutaProcesoModal("notepad.exe", rep);
+            Varios.EjecutaProcesoModal("notepad.exe", '\"' + rep + '\"');
             return;
         }
         /// <summary>
@@ -868,10 +868,8 @@ namespace PublicaPDF
             {
                 if (agregaDatosTrans)
                 {
-                    // The same message as for the font name is reported here for a missing font
-                    // size.
-                    Log.GrabaLinea("No se indicó AgregaDatosDeTransfNomFuente en la sección Parms del ini");
-                    Console.WriteLine("No se indicó AgregaDatosDeTransfNomFuente en la sección Parms del ini");
+                    Log.GrabaLinea("No se indicó AgregaDatosDeTransfTamFuente en la sección Parms del ini");
+                    Console.WriteLine("No se indicó AgregaDatosDeTransfTamFuente en la sección Parms del ini");
                     Console.ReadLine();
                     return false;
                 }
