@@ -163,6 +163,7 @@ namespace PublicaPDF
                     }
                     estampador.Close();
                 }
+                lector.Close();
             }
             catch (Exception ex)
             {
