@@ -137,8 +137,9 @@ namespace PublicaPDF
                 string[] campos = lin.Split(';');
                 funcionarios.Add(campos[0]);
                 cuentas.Add(campos.Length > 1 ? campos[1] : "");
-                cuentasMonedaUru.Add(campos.Length > 2 ? campos[2] : "");
-                if (campos.Length > 2 && campos[2].Trim() != "")
+                string cuentaMonedaUru = campos.Length > 2 ? campos[2] : "";
+                cuentasMonedaUru.Add(cuentaMonedaUru);
+                if (cuentaMonedaUru.Trim() != "")
                 {
                     monedaExtranjera++;
                 }
