@@ -153,7 +153,10 @@ namespace PublicaPDF
 
         private void btnPreferencias_Click(object sender, EventArgs e)
         {
-            new Preferencias().ShowDialog();
+            using (Preferencias preferencias = new Preferencias())
+            {
+                preferencias.ShowDialog();
+            }
         }
 
         private void btnSelArchCSV_Click(object sender, EventArgs e)

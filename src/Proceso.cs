@@ -63,6 +63,7 @@ namespace PublicaPDF
                 frmVentana.ShowDialog();
                 if (frmVentana.pArchivoPDF == "")
                 {
+                    frmVentana.Dispose();
                     return;
                 }
                 GuardaParametros(frmVentana, out archivoIni);
@@ -160,7 +161,7 @@ namespace PublicaPDF
                         // written to the previous employee's file.
                         pagFin = pagNum - 1;
                         // On the first page that has an ID there is no previous group, so nothing
-                        // is written yet. The loop only records where the new group starts.
+                        // is written yet, and the group keeps starting on page 1.
                         if (idFuncAnt != "")
                         {
                             // Line breaks read from the PDF text are stripped so the ID can be
@@ -188,8 +189,8 @@ namespace PublicaPDF
                             // The areas are blanked after the transfer line is added, so a blank
                             // area placed over the line also covers it.
                             RectanguloBorra(archGrab);
+                            pagInic = pagNum;
                         }
-                        pagInic = pagNum;
                     }
                     idFuncAnt = idFunc;
                 }
@@ -580,6 +581,9 @@ namespace PublicaPDF
             catch (Exception)
             {
                 Log.GrabaLinea("Error al escribir en " + ruta);
+                Console.WriteLine("Error al escribir en " + ruta);
+                Console.ReadLine();
+                return;
             }
             var exePath = Varios.GetAppPath() + "\\reuploader.exe";
             Varios.EjecutaProcesoModal(exePath, '\"' + ruta + '\"');

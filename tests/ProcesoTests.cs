@@ -15,6 +15,10 @@ namespace PublicaPDF.Tests
             Assert.Equal(1, Ayuda.Paginas(Path.Combine(carpeta, "202.pdf")));
             Assert.Equal(2, Directory.GetFiles(carpeta).Length);
             Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(pdf), "*.ini"));
+
+            // Pages before the first number go into the first employee's file.
+            carpeta = Ayuda.Lote(Ayuda.CreaPDF("Portada", "Funcionario: 101", "Funcionario: 202"));
+            Assert.Equal(2, Ayuda.Paginas(Path.Combine(carpeta, "101.pdf")));
         }
 
         [Fact]
