@@ -67,40 +67,40 @@ namespace PublicaPDF
         {
             // Every check runs, so each missing field shows its own message before the dialog
             // refuses to close.
-            bool flag = false;
+            bool faltanDatos = false;
             // When the noSubirPDF setting is exactly "S", login and batch fields are not required.
             // Only the PDF file and the URL are checked.
             if (this.variosArch.IniRead("noSubirPDF", "Parms") != "S")
             {
                 if (this.txtEmpresa.Text == "")
                 {
-                    flag = true;
+                    faltanDatos = true;
                     MessageBox.Show("Falta indicar la Empresa", "");
                 }
                 if (this.txtUsuario.Text == "")
                 {
-                    flag = true;
+                    faltanDatos = true;
                     MessageBox.Show("Falta indicar el Usuario", "");
                 }
                 if (this.txtPassword.Text == "")
                 {
-                    flag = true;
+                    faltanDatos = true;
                     MessageBox.Show("Falta indicar el Password", "");
                 }
                 if (this.txtDescripcion.Text == "")
                 {
-                    flag = true;
+                    faltanDatos = true;
                     MessageBox.Show("Falta indicar la Descripción del lote", "");
                 }
                 if (this.dtpFecha.Text == "")
                 {
-                    flag = true;
+                    faltanDatos = true;
                     MessageBox.Show("Falta indicar la Fecha del lote", "");
                 }
             }
             if (this.txtArchivoPDF.Text == "")
             {
-                flag = true;
+                faltanDatos = true;
                 MessageBox.Show("Falta indicar el Archivo de recibos", "");
             }
             // The URL is read from settings on each confirm, so a change saved through
@@ -108,10 +108,10 @@ namespace PublicaPDF
             this.pURL = this.variosArch.IniRead("URL", "Parms").Trim();
             if (this.pURL == "")
             {
-                flag = true;
+                faltanDatos = true;
                 MessageBox.Show("Falta cargar las preferencias", "");
             }
-            if (!flag)
+            if (!faltanDatos)
             {
                 // Settings are written only after all checks pass. The password is never stored,
                 // only handed on in pPassword.
@@ -162,26 +162,26 @@ namespace PublicaPDF
         private void btnSelArchCSV_Click(object sender, EventArgs e)
         {
             // Each file type keeps its own last folder to start the picker in.
-            string str = this.variosArch.IniRead("UltCarpArchCSV", "Parms").Trim();
-            string path = VariosArchivos.SelFile("CSV|*.csv|Todos los archivos|*.*", str);
+            string carpeta = this.variosArch.IniRead("UltCarpArchCSV", "Parms").Trim();
+            string path = VariosArchivos.SelFile("CSV|*.csv|Todos los archivos|*.*", carpeta);
             // A null path leaves the text box and the remembered folder unchanged.
             if (path != null)
             {
                 this.txtArchivoCSV.Text = path;
-                str = Path.GetDirectoryName(path);
-                this.variosArch.IniWrite("UltCarpArchCSV", str, "Parms");
+                carpeta = Path.GetDirectoryName(path);
+                this.variosArch.IniWrite("UltCarpArchCSV", carpeta, "Parms");
             }
         }
 
         private void btnSelArchPDF_Click(object sender, EventArgs e)
         {
-            string str = this.variosArch.IniRead("UltCarpArchPDF", "Parms").Trim();
-            string path = VariosArchivos.SelFile("PDF|*.pdf|Todos los archivos|*.*", str);
+            string carpeta = this.variosArch.IniRead("UltCarpArchPDF", "Parms").Trim();
+            string path = VariosArchivos.SelFile("PDF|*.pdf|Todos los archivos|*.*", carpeta);
             if (path != null)
             {
                 this.txtArchivoPDF.Text = path;
-                str = Path.GetDirectoryName(path);
-                this.variosArch.IniWrite("UltCarpArchPDF", str, "Parms");
+                carpeta = Path.GetDirectoryName(path);
+                this.variosArch.IniWrite("UltCarpArchPDF", carpeta, "Parms");
             }
         }
 
