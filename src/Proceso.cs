@@ -249,22 +249,22 @@ namespace PublicaPDF
         /// </summary>
         private void RectanguloBorra(string archivo)
         {
-            bool NoDibRec1 = false;
-            bool NoDibRec2 = false;
+            bool dibRec1 = false;
+            bool dibRec2 = false;
             if (recBorrarAncho1 != 0 && recBorrarAlto1 != 0)
             {
-                NoDibRec1 = true;
+                dibRec1 = true;
             }
             if (recBorrarAncho2 != 0 && recBorrarAlto2 != 0)
             {
-                NoDibRec2 = true;
+                dibRec2 = true;
             }
-            if (NoDibRec1 || NoDibRec2)
+            if (dibRec1 || dibRec2)
             {
                 PDF.MError Error = new PDF.MError();
                 string SourcePdfPath = archivo;
                 string outputFileName = "";
-                if (NoDibRec1)
+                if (dibRec1)
                 {
                     PDF Apdf = new PDF(SourcePdfPath);
                     Error = Apdf.dibujarRectangulo(recBorrarPosX1, recBorrarPosY1, recBorrarAncho1, recBorrarAlto1, false, true, out outputFileName);
@@ -276,11 +276,11 @@ namespace PublicaPDF
                         Environment.Exit(0);
                     }
                 }
-                if (NoDibRec2)
+                if (dibRec2)
                 {
                     // The second rectangle is drawn on the output of the first, so the final file
                     // has both areas blanked.
-                    if (NoDibRec1)
+                    if (dibRec1)
                     {
                         SourcePdfPath = outputFileName;
                     }
