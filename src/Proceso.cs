@@ -134,16 +134,15 @@ namespace PublicaPDF
                 {
                     if (idFunc != "")
                     {
-                        string ss = idFunc.Trim();
+                        string idLeido = idFunc.Trim();
                         idFunc = "";
-                        for (int i = 0; i < ss.Length; i++)
+                        for (int i = 0; i < idLeido.Length; i++)
                         {
-                            bool parsed = Int32.TryParse(ss.Substring(i, 1), out int n);
-                            if (!parsed)
+                            if (!Int32.TryParse(idLeido.Substring(i, 1), out _))
                             {
                                 break;
                             }
-                            idFunc += ss.Substring(i, 1);
+                            idFunc += idLeido.Substring(i, 1);
                         }
                     }
                 }
@@ -180,8 +179,7 @@ namespace PublicaPDF
                                 // A non-zero result means a message has already been shown. The
                                 // run stops with the files written so far left in the folder, and
                                 // nothing is uploaded.
-                                int result = GeneraLinea(archGrab, idFuncAnt);
-                                if (result != 0)
+                                if (GeneraLinea(archGrab, idFuncAnt) != 0)
                                 {
                                     return;
                                 }
@@ -215,8 +213,7 @@ namespace PublicaPDF
                 }
                 if (agregaDatosTrans)
                 {
-                    int result = GeneraLinea(archGrab, idFuncAnt);
-                    if (result != 0)
+                    if (GeneraLinea(archGrab, idFuncAnt) != 0)
                     {
                         return;
                     }
@@ -448,8 +445,7 @@ namespace PublicaPDF
                 numTransf = principal.pNumTransf;
                 if (variosArch.IniRead("TextoPosX", "Parms") == "")
                 {
-                    // 010 is decimal 10 in C#, not octal.
-                    lineaPosX = 010;
+                    lineaPosX = 10;
                 }
                 else
                 {
@@ -457,7 +453,7 @@ namespace PublicaPDF
                 }
                 if (variosArch.IniRead("TextoPosY", "Parms") == "")
                 {
-                    lineaPosY = 010;
+                    lineaPosY = 10;
                 }
                 else
                 {
@@ -492,12 +488,12 @@ namespace PublicaPDF
 
             if (archivoCSV != "")
             {
-                string error2;
+                string errorCSV;
                 double monedaExtranjera;
-                VariosArchivos.getLineasCSV(archivoCSV, funcCSV, ctaBCOCSV, ctaBCOMonedaUruCSV, out error2, out monedaExtranjera);
-                if (error2 != "")
+                VariosArchivos.getLineasCSV(archivoCSV, funcCSV, ctaBCOCSV, ctaBCOMonedaUruCSV, out errorCSV, out monedaExtranjera);
+                if (errorCSV != "")
                 {
-                    Console.WriteLine(error2);
+                    Console.WriteLine(errorCSV);
                     Console.ReadLine();
                     return 1;
                 }
@@ -623,8 +619,7 @@ namespace PublicaPDF
                     for (int i = ue_pd; i < ue_pd + 50 && i < lin.Length; i++)
                     {
                         temp = lin.Substring(i, 1);
-                        bool parsed = Int32.TryParse(temp, out retorno);
-                        if (parsed == true)
+                        if (Int32.TryParse(temp, out retorno))
                         {
                             numFunc += temp;
                         }
